@@ -48,7 +48,7 @@ namespace MapTestApp
 					// Release COM objects specific to package
 					if (this.mmanager != null)
 					{
-						while (System.Runtime.InteropServices.Marshal.ReleaseComObject(this.mmanager) > 0);
+						while (System.Runtime.InteropServices.Marshal.IsComObject(this.mmanager) && System.Runtime.InteropServices.Marshal.ReleaseComObject(this.mmanager) > 0);
 						this.mmanager = null;
 					}
 					// explicitly tell GC to reclaim memory occupied by COM objects
@@ -270,7 +270,7 @@ namespace MapTestApp
 		{
 			if (anObject != null)
 			{
-				while (System.Runtime.InteropServices.Marshal.ReleaseComObject(anObject) > 0);
+				while (System.Runtime.InteropServices.Marshal.IsComObject(anObject) && System.Runtime.InteropServices.Marshal.ReleaseComObject(anObject) > 0);
 				anObject = null;
 			}
 		}
@@ -278,7 +278,7 @@ namespace MapTestApp
 		{
 			if (anObject != null)
 			{
-				while (System.Runtime.InteropServices.Marshal.ReleaseComObject(anObject) > 0);
+				while (System.Runtime.InteropServices.Marshal.IsComObject(anObject) && System.Runtime.InteropServices.Marshal.ReleaseComObject(anObject) > 0);
 				anObject = null;
 			}
 		}
