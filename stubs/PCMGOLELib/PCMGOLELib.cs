@@ -147,12 +147,13 @@ namespace PCMGOLELib
 				{
 					// "Green|4": colour and line width in pixels.
 					string[] style = trip.Style.Split('|');
+					Color colour = Color.Parse(style[0]);
 					double halfWidth = int.Parse(style[1]) / 2.0;
 					(double X, double Y)[] stops = trip.Points.Select(p => ToPixel(p, width, height)).ToArray();
 					for (int i = 1; i < stops.Length; i++)
 					{
 						(double X, double Y) a = stops[i - 1], b = stops[i];
-						Fill(image, Color.Parse(style[0]), (px, py) => Distance(px, py, a, b) <= halfWidth);
+						Fill(image, colour, (px, py) => Distance(px, py, a, b) <= halfWidth);
 					}
 				}
 				foreach (Plot pin in pins)
