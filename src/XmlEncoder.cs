@@ -10,10 +10,10 @@ namespace MapTestApp
 	public class XmlEncoder
 	{
 		/// <summary>
-		/// IgnorePatternWhitespace drops the spaces, so the pattern is one of \x00 to \x1F, or
-		/// \x7F.
+		/// IgnorePatternWhitespace drops the spaces, so the pattern is one of \x00 to \x1F but
+		/// tab, line feed and carriage return, or \x7F.
 		/// </summary>
-		internal const string PatternInvalidXml = @"[\x00-\x1F] | \x7F "; 
+		internal const string PatternInvalidXml = @"[\x00-\x08\x0B\x0C\x0E-\x1F] | \x7F "; 
 		internal const string PatternHangingAmpInG3 = @"(&(amp;|apos;|quot;|lt;|gt;))|(&)";
 
 		private string rawInput = "";
@@ -142,7 +142,7 @@ namespace MapTestApp
 		/// </summary>
 
 		// Remove characters that are not valid in XML
-		// Control characters: \x00 - \x1F
+		// Control characters: \x00 - \x1F, but tab, line feed and carriage return
 		// Plus DEL: \x7F
 		private void EncodeInput()
 		{
@@ -174,15 +174,15 @@ namespace MapTestApp
 		private void DecodeInput()
 		{
 			string temp;
-			//restore ampersand
-			temp = rawInput.Replace("&amp;","&");
+			//restore single quote
+			temp = rawInput.Replace("&apos;","'");
+			//restore double quote
+			temp = temp.Replace("&quot;","\"");
+			//restore ampersand last, so an entity it uncovers is not decoded again
+			temp = temp.Replace("&amp;","&");
 			// This runs after "&amp;" has already been turned into "&". A double-encoded
 			// "&amp;amp;" therefore becomes "&amp;" at this point.
 			temp = temp.Replace("&amp;amp;","&");
-			//restore single quote
-			temp = temp.Replace("&apos;","'");
-			//restore double quote
-			temp = temp.Replace("&quot;","\"");
 
 			decodedInput = temp;
 		}

@@ -138,9 +138,10 @@ namespace MapTestApp.Tests
 		[Fact]
 		public void XmlEncoderEscapesAndDecodes()
 		{
-			Assert.Equal("ab &amp; c&apos;s &quot;<d>&quot; &amp;", XmlEncoder.EncodeString("a\u0001b\t &\n c's \"<d>\"\u007F &amp;"));
+			Assert.Equal("ab\t &amp;\r\n c&apos;s &quot;<d>&quot; &amp;", XmlEncoder.EncodeString("a\u0001b\t &\r\n c's \"<d>\"\u007F &amp;"));
 			Assert.Equal("", XmlEncoder.EncodeString(""));
 			Assert.Equal("& ' \"", XmlEncoder.DecodeString("&amp; &apos; &quot;"));
+			Assert.Equal("&apos; &quot;", XmlEncoder.DecodeString(XmlEncoder.EncodeString("&apos; &quot;")));
 
 			StringBuilder sb = new StringBuilder("x & 'y'");
 			XmlEncoder.EncodeString(sb);
