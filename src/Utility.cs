@@ -258,7 +258,7 @@ namespace MapTestApp
 		}
 		private static string MapIntStringFromDecimal(string input)
 		{
-			float tempDouble = float.Parse(input);
+			float tempDouble = float.Parse(input, System.Globalization.CultureInfo.InvariantCulture);
 			// The arithmetic is done in float, so precision is limited to about seven significant
 			// digits before the scaling.
 			tempDouble = tempDouble * 1000000;
