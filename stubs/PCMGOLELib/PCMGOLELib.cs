@@ -55,17 +55,14 @@ namespace PCMGOLELib
 		private PCMMapsettings view = new PCMMapsettings { xzoom = 360000000, yzoom = 180000000 };
 		private readonly List<Plot> pins = new List<Plot>();
 		private readonly List<Plot> trips = new List<Plot>();
-		private string region;
-		private int scaleUnits;
 
+		// The stand-in has no region data and draws no scale bar, so these change nothing.
 		public void SwitchRegion(string region)
 		{
-			this.region = region;
 		}
 
 		public void SetScaleUnits(int units)
 		{
-			this.scaleUnits = units;
 		}
 
 		public void SetMapSettings(int x, int y, int xzoom, int yzoom, int detail)
