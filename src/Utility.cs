@@ -68,7 +68,6 @@ namespace MapTestApp
 		public MapPackage Process(MapPackage request)
 		{
 			int gifHeight, gifWidth;
-			int useXorigin, useYorigin;
 			double panshiftY;
 			double panshiftX;
 			MapAction maAction;
