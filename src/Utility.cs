@@ -221,8 +221,8 @@ namespace MapTestApp
 		}
 		private static void MapMoveToNewCenter(string newCenterLatLong, PCMGOLELib.PCMMap map, MapPackage request)
 		{
-			string latDouble;
-			string lonDouble;
+			string latMillionths;
+			string lonMillionths;
 			// The groups used are 2 and 3 for the latitude digits, 6 for N or S, 11 and 12 for the
 			// longitude digits, and 15 for E or W. Matching ignores case.
 			const string latLongPattern = @"^\s*(([0-9]+)(\.([0-9]+))?(\s)*(n|s)?)(\s)*(,)(\s)*(([0-9]+)(\.([0-9]+))?(\s)*(e|w)?)(\s*,\s*\w{2})?\s*$";
@@ -234,34 +234,34 @@ namespace MapTestApp
 			// A south or west suffix makes the value negative. With no suffix it stays positive.
 			if (latlongMatch.Groups[6].Value.ToLower() == "s")
 			{
-				latDouble = "-";
+				latMillionths = "-";
 			}
 			else
 			{
-				latDouble = "";
+				latMillionths = "";
 			}
 			if (latlongMatch.Groups[15].Value.ToLower() == "w")
 			{
-				lonDouble = "-";
+				lonMillionths = "-";
 			}
 			else
 			{
-				lonDouble = "";
+				lonMillionths = "";
 			}
 			// Degrees are scaled to millionths. For example, "41.5" becomes 41500000.
-			latDouble += MapIntStringFromDecimal(latlongMatch.Groups[2].Value + latlongMatch.Groups[3].Value);
-			lonDouble += MapIntStringFromDecimal(latlongMatch.Groups[11].Value + latlongMatch.Groups[12].Value);
+			latMillionths += MapIntStringFromDecimal(latlongMatch.Groups[2].Value + latlongMatch.Groups[3].Value);
+			lonMillionths += MapIntStringFromDecimal(latlongMatch.Groups[11].Value + latlongMatch.Groups[12].Value);
 			// Longitude goes in as X and latitude as Y. The zoom and detail come from the request,
 			// so only the center moves.
-			map.SetMapSettings(int.Parse(lonDouble), int.Parse(latDouble), request.Map.XZoomLevel, request.Map.YZoomLevel, request.Map.DetailLevel);
+			map.SetMapSettings(int.Parse(lonMillionths), int.Parse(latMillionths), request.Map.XZoomLevel, request.Map.YZoomLevel, request.Map.DetailLevel);
 		}
 		private static string MapIntStringFromDecimal(string input)
 		{
-			float tempDouble = float.Parse(input, System.Globalization.CultureInfo.InvariantCulture);
+			float tempFloat = float.Parse(input, System.Globalization.CultureInfo.InvariantCulture);
 			// The arithmetic is done in float, so precision is limited to about seven significant
 			// digits before the scaling.
-			tempDouble = tempDouble * 1000000;
-			int intPart = Convert.ToInt32(tempDouble);
+			tempFloat = tempFloat * 1000000;
+			int intPart = Convert.ToInt32(tempFloat);
 			string dString = intPart.ToString();
 			return dString;
 		}
