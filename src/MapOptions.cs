@@ -124,9 +124,7 @@ namespace MapTestApp
 			// IL|Dallas, TX".
 			get
 			{
-				string MapLocString;
-				MapLocString = this.oName + "|" + this.dName;
-				return MapLocString;
+				return this.oName + "|" + this.dName;
 			}
 		}
 

@@ -87,8 +87,7 @@ namespace MapTestApp
 		public virtual MapPan Clone() 
 		{
 			// Both fields are ints, so the memberwise copy is already independent.
-			MapPan clone = this.MemberwiseClone() as MapPan;
-			return clone;
+			return this.MemberwiseClone() as MapPan;
 		}
 
 		#endregion

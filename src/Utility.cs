@@ -262,8 +262,7 @@ namespace MapTestApp
 			// digits before the scaling.
 			tempFloat = tempFloat * 1000000;
 			int intPart = Convert.ToInt32(tempFloat);
-			string dString = intPart.ToString();
-			return dString;
+			return intPart.ToString();
 		}
 		private static void KillComObject(ref PCMGOLELib.PCMMap anObject)
 		{
